@@ -61,8 +61,8 @@ public class CloudManager : MonoBehaviour
 
 	void Spawn()
 	{
-		// The count check uses <=, so the list can reach maxClounds + 1.
-		if (CloudSpawn.Count <= maxClounds)
+		// Spawns only while the list holds fewer than maxClounds clouds.
+		if (CloudSpawn.Count < maxClounds)
 		{
 			// The int overload excludes the upper bound, so any prefab index can be picked.
 			int whichCloud = Random.Range(0,CloudPrefabs.Count);

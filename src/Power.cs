@@ -42,6 +42,8 @@ public class Power : MonoBehaviour {
 
     public void Hit()
     {
+        // A crash takes a fixed share off the gauge.
+        slider.value -= 0.1f;
     }
     IEnumerator Flash()
     {
