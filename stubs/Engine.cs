@@ -64,6 +64,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.held.Clear();
 			Input.down.Clear();
+			Input.lastFrame.Clear();
 			PlayerPrefs.values.Clear();
 			Screen.Reset();
 		}
@@ -71,10 +72,11 @@ namespace UnityEngine
 		/// <summary>Registers a scene of the build under its name and build index.</summary>
 		public static void AddScene(string name, int buildIndex, Action build) => scenes[name] = (buildIndex, build);
 
-		/// <summary>Holds these keys (and only these) for the frames that follow.</summary>
+		/// <summary>Holds these keys (and only these) for the frames that follow, each pressed anew.</summary>
 		public static void Hold(params KeyCode[] keys)
 		{
 			Input.held.Clear();
+			Input.lastFrame.Clear();
 			Input.held.UnionWith(keys);
 		}
 

@@ -135,17 +135,13 @@ namespace UnityEngine
 					g.GetComponent<Rigidbody>()?.Step(dt);
 
 			List<BoxCollider> boxes = Boxes();
+			Rigidbody[] bodies = boxes.ConvertAll(b => b.body).ToArray();
+			Bounds[] bounds = boxes.ConvertAll(b => b.worldBounds).ToArray();
 			HashSet<(BoxCollider, BoxCollider)> now = new HashSet<(BoxCollider, BoxCollider)>();
 			for (int i = 0; i < boxes.Count; i++)
-			{
-				Rigidbody bodyA = boxes[i].body;
 				for (int j = i + 1; j < boxes.Count; j++)
-				{
-					Rigidbody bodyB = boxes[j].body;
-					if ((bodyA == null && bodyB == null) || bodyA == bodyB) continue;
-					if (Overlap(boxes[i].worldBounds, boxes[j].worldBounds)) now.Add((boxes[i], boxes[j]));
-				}
-			}
+					if ((bodies[i] != null || bodies[j] != null) && (object)bodies[i] != bodies[j] && Overlap(bounds[i], bounds[j]))
+						now.Add((boxes[i], boxes[j]));
 			foreach (var pair in now)
 				if (!contacts.Contains(pair)) Message(pair, "Enter");
 			foreach (var pair in contacts)

@@ -48,7 +48,7 @@ namespace UnityEngine
 	{
 		internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> lastFrame = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> lastFrame = new HashSet<KeyCode>();
 
 		// A key is down on the first frame it is held.
 		internal static void NewFrame()

@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// Plays the levels as the player would: reads lines of "&lt;frames&gt; [KeyCode …]" from standard
+/// input, runs that many frames holding those keys, and prints a status line after each.
+/// </summary>
+public static class Program
+{
+	public static void Main()
+	{
+		Level.Register();
+		SceneManager.LoadScene("Level1");
+		Engine.Frame();
+		string line;
+		while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) continue;
+			List<KeyCode> keys = new List<KeyCode>();
+			bool readable = int.TryParse(words[0], out int frames) && frames >= 0;
+			for (int i = 1; i < words.Length && readable; i++)
+			{
+				readable = Enum.TryParse(words[i], out KeyCode key) && Enum.IsDefined(key);
+				keys.Add(key);
+			}
+			if (!readable)
+			{
+				Console.WriteLine("cannot read \"" + line + "\": expected <frames> [KeyCode ...]");
+				continue;
+			}
+			Engine.Hold(keys.ToArray());
+			Engine.Frames(frames);
+			Engine.Hold();
+			Console.WriteLine(Status());
+		}
+		Application.Quit();
+		while (!Engine.HasQuit) Engine.Frame();
+		Console.WriteLine(Status());
+	}
+
+	/// <summary>Scene, time, timer text, power, kg text, letter shown, PlayerPrefs "Total", paused.</summary>
+	public static string Status()
+	{
+		LevelControler level = Level.Controler;
+		GameObject power = GameObject.Find("Power");
+		Image letter = level.LetterEnding.activeInHierarchy ? level.LetterEnding.GetComponent<Image>() : null;
+		return string.Format(CultureInfo.InvariantCulture, "{0} t={1:0.00} timer=\"{2}\" power={3:0.00} kg=\"{4}\" letter={5} total={6} paused={7}",
+			SceneManager.GetActiveScene().name, Time.time, level.Timer.text, power == null ? 0 : power.GetComponent<Slider>().value,
+			level.Kg.text, letter == null ? "none" : letter.sprite.name, PlayerPrefs.GetInt("Total"), GameObject.Find("PauseUI") != null ? "yes" : "no");
+	}
+}
