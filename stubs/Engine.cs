@@ -61,6 +61,8 @@ namespace UnityEngine
 			frameCount = 0;
 			HasQuit = inQuit = quitCancelled = false;
 			Application.isEditor = false;
+			Application.targetFrameRate = -1;
+			QualitySettings.vSyncCount = 1;
 			Time.Reset();
 			Input.held.Clear();
 			Input.down.Clear();
