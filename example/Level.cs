@@ -80,7 +80,7 @@ public static class Level
 				Potatos p = potato.AddComponent<Potatos>();
 				p.colour = crop;
 				p.a = new Renderer[] { potato.GetComponent<Renderer>(), leaves.GetComponent<Renderer>() };
-				p.healthDecreasePerSecond = 0.02f;
+				p.healthDecreasePerSecond = 0.03f;
 				p.healthIncreasePerDrop = 0.003f;
 				p.sensor = sensor.AddComponent<ColliderBroadcast>();
 			}
@@ -108,7 +108,7 @@ public static class Level
 		playerMain.umbrellas = follow;
 		Box("Rock", null, new Vector3(200, 25, 125), new Vector3(10, 10, 4)).layer = 12;
 
-		// Clouds spawn over the field and drift on two wind zones.
+		// Six clouds spawn over the field and the wind blows them off it, unless the umbrellas push them back.
 		GameObject cloud = Box("Cloud", null, Vector3.zero, new Vector3(1, 1, 1));
 		Engine.Prefab(cloud);
 		GameObject rain = Make("Rain");
@@ -123,8 +123,8 @@ public static class Level
 		manager.windZones = new List<MyWindZone>();
 		manager.cloudParent = clouds.transform;
 		manager.rainParent = clouds.transform;
-		manager.minClouds = 3;
-		manager.maxClounds = 8;
+		manager.minClouds = 6;
+		manager.maxClounds = 6;
 		manager.minScale = 6;
 		manager.maxScale = 10;
 		manager.spawnXSmall = 150;
@@ -133,16 +133,13 @@ public static class Level
 		manager.spawnYBig = 30;
 		manager.spawnZSmall = 150;
 		manager.spawnZBig = 250;
-		for (int i = 0; i < 2; i++)
-		{
-			GameObject zone = Make("Wind" + i);
-			zone.transform.position = new Vector3(160 + 80 * i, 25, 200);
-			MyWindZone wind = zone.AddComponent<MyWindZone>();
-			wind.radius = 150;
-			wind.middleForce = 5;
-			wind.outerForce = 10;
-			manager.windZones.Add(wind);
-		}
+		GameObject zone = Make("Wind");
+		zone.transform.position = new Vector3(200, 25, 200);
+		MyWindZone wind = zone.AddComponent<MyWindZone>();
+		wind.radius = 300;
+		wind.middleForce = 20;
+		wind.outerForce = 40;
+		manager.windZones.Add(wind);
 
 		// The ending: the gates open and the tractor drives its prong through the rows.
 		Transform gate = Make("Gate").transform;
@@ -199,7 +196,7 @@ public static class Level
 		level.Timer = Ui<TextMeshProUGUI>("Timer", canvas);
 		level.lengthOfPlay = 20;
 		level.PlayUI = playUi;
-		level.HealthToWin = 700 + 100 * index;
+		level.HealthToWin = 300 + 25 * index;
 		level.Potatoes = potatoes;
 		level.Gate = gate;
 		level.Gate2 = gate2;

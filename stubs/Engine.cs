@@ -160,7 +160,7 @@ namespace UnityEngine
 				if (g.transform.parent == null) DestroyNow(g);
 			Physics.contacts.Clear();
 			activeScene = new Scene(name, scenes[name].index);
-			Time.timeSinceLevelLoad = 0;
+			Time.sinceLoad = 0;
 			// As in a scene load, Awake and OnEnable come once every object of the scene is made.
 			building = true;
 			try
@@ -342,9 +342,9 @@ namespace UnityEngine
 			r.until = 0;
 			r.realtime = r.body.Current is WaitForSecondsRealtime;
 			if (r.body.Current is WaitForSeconds w)
-				r.until = Time.time + w.seconds;
+				r.until = Time.now + w.seconds;
 			else if (r.body.Current is WaitForSecondsRealtime rw)
-				r.until = Time.unscaledTime + rw.seconds;
+				r.until = Time.unscaledNow + rw.seconds;
 		}
 
 		static void ResumeRoutines()
@@ -357,7 +357,7 @@ namespace UnityEngine
 					r.done = true;
 					continue;
 				}
-				if ((r.realtime ? Time.unscaledTime : Time.time) >= r.until - 1e-5) Step(r);
+				if ((r.realtime ? Time.unscaledNow : Time.now) >= r.until - 1e-5) Step(r);
 			}
 			routines.RemoveAll(r => r.done);
 		}

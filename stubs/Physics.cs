@@ -60,10 +60,21 @@ namespace UnityEngine
 
 	public class CharacterController : Collider
 	{
+		/// <summary>Moves, then steps out of the solid boxes it entered as a pushed-out body does; says where it touched them.</summary>
 		public CollisionFlags Move(Vector3 motion)
 		{
 			transform.position += motion;
-			return CollisionFlags.None;
+			CollisionFlags flags = CollisionFlags.None;
+			foreach (BoxCollider box in Physics.Boxes())
+			{
+				// The engine's default controller: radius 0.5, height 2.
+				Bounds mine = new Bounds(transform.position, Vector3.Scale(new Vector3(1, 2, 1), transform.lossyScale));
+				if (box.isTrigger || box.gameObject == gameObject || !Physics.Overlap(mine, box.worldBounds)) continue;
+				Vector3 shift = Physics.Separation(mine, box.worldBounds);
+				transform.position += shift;
+				flags |= shift.y > 0 ? CollisionFlags.Below : shift.y < 0 ? CollisionFlags.Above : CollisionFlags.Sides;
+			}
+			return flags;
 		}
 	}
 
@@ -112,7 +123,7 @@ namespace UnityEngine
 	{
 		internal static readonly HashSet<(BoxCollider, BoxCollider)> contacts = new HashSet<(BoxCollider, BoxCollider)>();
 
-		static List<BoxCollider> Boxes()
+		internal static List<BoxCollider> Boxes()
 		{
 			List<BoxCollider> boxes = new List<BoxCollider>();
 			foreach (GameObject g in Engine.objects)
@@ -122,10 +133,12 @@ namespace UnityEngine
 			return boxes;
 		}
 
-		static bool Overlap(Bounds a, Bounds b) =>
+		internal static bool Overlap(Bounds a, Bounds b) =>
 			Math.Abs(a.center.x - b.center.x) < a.extents.x + b.extents.x &&
 			Math.Abs(a.center.y - b.center.y) < a.extents.y + b.extents.y &&
 			Math.Abs(a.center.z - b.center.z) < a.extents.z + b.extents.z;
+
+		static bool Moving(Rigidbody body) => body != null && !body.isKinematic;
 
 		/// <summary>One physics step: bodies move, contacts begin and end, solid boxes push bodies out.</summary>
 		internal static void Step(float dt)
@@ -138,9 +151,10 @@ namespace UnityEngine
 			Rigidbody[] bodies = boxes.ConvertAll(b => b.body).ToArray();
 			Bounds[] bounds = boxes.ConvertAll(b => b.worldBounds).ToArray();
 			HashSet<(BoxCollider, BoxCollider)> now = new HashSet<(BoxCollider, BoxCollider)>();
+			// Triggers need a body on one side, collisions a non-kinematic one.
 			for (int i = 0; i < boxes.Count; i++)
 				for (int j = i + 1; j < boxes.Count; j++)
-					if ((bodies[i] != null || bodies[j] != null) && (object)bodies[i] != bodies[j] && Overlap(bounds[i], bounds[j]))
+					if ((boxes[i].isTrigger || boxes[j].isTrigger ? bodies[i] != null || bodies[j] != null : Moving(bodies[i]) || Moving(bodies[j])) && (object)bodies[i] != bodies[j] && Overlap(bounds[i], bounds[j]))
 						now.Add((boxes[i], boxes[j]));
 			foreach (var pair in now)
 				if (!contacts.Contains(pair)) Message(pair, "Enter");
@@ -153,7 +167,7 @@ namespace UnityEngine
 			{
 				if (a.isTrigger || b.isTrigger) continue;
 				Rigidbody ra = a.body, rb = b.body;
-				bool pushA = ra != null && !ra.isKinematic, pushB = rb != null && !rb.isKinematic;
+				bool pushA = Moving(ra), pushB = Moving(rb);
 				float share = pushA && pushB ? 0.5f : 1;
 				if (pushA) PushOut(ra, a, b, share);
 				if (pushB) PushOut(rb, b, a, share);
@@ -175,19 +189,24 @@ namespace UnityEngine
 			}
 		}
 
-		// Moves the body out of the other box along the axis of least overlap and stops it on that axis.
-		static void PushOut(Rigidbody body, BoxCollider mine, BoxCollider other, float share)
+		// The shift that takes box a out of box b along the axis of least overlap.
+		internal static Vector3 Separation(Bounds a, Bounds b)
 		{
-			Bounds a = mine.worldBounds, b = other.worldBounds;
 			Vector3 d = a.center - b.center;
 			float[] overlap = { a.extents.x + b.extents.x - Math.Abs(d.x), a.extents.y + b.extents.y - Math.Abs(d.y), a.extents.z + b.extents.z - Math.Abs(d.z) };
 			int axis = overlap[0] <= overlap[1] && overlap[0] <= overlap[2] ? 0 : overlap[1] <= overlap[2] ? 1 : 2;
 			float[] side = { d.x, d.y, d.z };
-			float move = (overlap[axis] + 1e-3f) * share * (side[axis] < 0 ? -1 : 1);
-			Vector3 shift = axis == 0 ? new Vector3(move, 0, 0) : axis == 1 ? new Vector3(0, move, 0) : new Vector3(0, 0, move);
+			float move = (overlap[axis] + 1e-3f) * (side[axis] < 0 ? -1 : 1);
+			return axis == 0 ? new Vector3(move, 0, 0) : axis == 1 ? new Vector3(0, move, 0) : new Vector3(0, 0, move);
+		}
+
+		// Moves the body its share out of the other box and stops it on that axis.
+		static void PushOut(Rigidbody body, BoxCollider mine, BoxCollider other, float share)
+		{
+			Vector3 shift = Separation(mine.worldBounds, other.worldBounds) * share;
 			body.transform.position += shift;
 			Vector3 v = body.velocity;
-			body.velocity = axis == 0 ? new Vector3(0, v.y, v.z) : axis == 1 ? new Vector3(v.x, 0, v.z) : new Vector3(v.x, v.y, 0);
+			body.velocity = new Vector3(shift.x != 0 ? 0 : v.x, shift.y != 0 ? 0 : v.y, shift.z != 0 ? 0 : v.z);
 		}
 
 		/// <summary>The boxes on the mask's layers that come within radius of center.</summary>
@@ -281,7 +300,10 @@ namespace UnityEngine
 		public EmissionModule emission => new EmissionModule(this);
 		public TriggerModule trigger => new TriggerModule(this);
 
-		/// <summary>Emits rateOverTime per second of scaled time; each particle falls straight down onto the first box below.</summary>
+		/// <summary>
+		/// Emits rateOverTime per second of scaled time; each particle falls straight down onto the first box below.
+		/// As in the engine, a frame's hits on one collider make one message each way.
+		/// </summary>
 		internal static void EmitAll(float dt)
 		{
 			foreach (GameObject g in Engine.objects.ToArray())
@@ -293,11 +315,8 @@ namespace UnityEngine
 				int count = (int)system.carried;
 				system.carried -= count;
 				if (count == 0 || !Physics.Raycast(new Ray(g.transform.position, Vector3.down), out RaycastHit hit, float.MaxValue, ~0)) continue;
-				for (int i = 0; i < count; i++)
-				{
-					Engine.Send(hit.collider.gameObject, "OnParticleCollision", g);
-					Engine.Send(g, "OnParticleCollision", hit.collider.gameObject);
-				}
+				Engine.Send(hit.collider.gameObject, "OnParticleCollision", g);
+				Engine.Send(g, "OnParticleCollision", hit.collider.gameObject);
 			}
 		}
 	}

@@ -8,26 +8,28 @@ namespace UnityEngine
 {
 	public static class Time
 	{
+		// As in the engine, the running sums are kept in double and handed out as float.
+		internal static double now, unscaledNow, sinceLoad;
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
-		public static float time { get; internal set; }
-		internal static float unscaledTime;
-		public static float timeSinceLevelLoad { get; internal set; }
+		public static float time => (float)now;
+		public static float timeSinceLevelLoad => (float)sinceLoad;
 		public static float timeScale = 1;
 
 		internal static void Reset()
 		{
-			deltaTime = unscaledDeltaTime = time = unscaledTime = timeSinceLevelLoad = 0;
+			deltaTime = unscaledDeltaTime = 0;
+			now = unscaledNow = sinceLoad = 0;
 			timeScale = 1;
 		}
 
 		internal static void Advance(float frame)
 		{
 			unscaledDeltaTime = frame;
-			unscaledTime += frame;
+			unscaledNow += frame;
 			deltaTime = frame * timeScale;
-			time += deltaTime;
-			timeSinceLevelLoad += deltaTime;
+			now += deltaTime;
+			sinceLoad += deltaTime;
 		}
 	}
 
@@ -146,6 +148,9 @@ namespace UnityEngine
 	{
 		static Resolution window, pending;
 		static bool full, pendingFull;
+
+		// The window starts at its default size, with or without a reset.
+		static Screen() => Reset();
 
 		internal static void Reset()
 		{

@@ -81,10 +81,11 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Replaces this mesh by the instances' meshes, moved by their matrices; null meshes are skipped.</summary>
+		/// <summary>Replaces this mesh, every channel, by the instances' meshes moved by their matrices; null meshes are skipped.</summary>
 		public void CombineMeshes(CombineInstance[] combine)
 		{
 			List<Vector3> v = new List<Vector3>(), n = new List<Vector3>();
+			List<Vector2> u = new List<Vector2>();
 			List<int> t = new List<int>();
 			foreach (CombineInstance c in combine)
 			{
@@ -92,10 +93,13 @@ namespace UnityEngine
 				foreach (int i in c.mesh.triangles) t.Add(i + v.Count);
 				foreach (Vector3 p in c.mesh.vertices) v.Add(c.transform.MultiplyPoint3x4(p));
 				foreach (Vector3 d in c.mesh.normals) n.Add(c.transform.MultiplyVector(d).normalized);
+				u.AddRange(c.mesh.uv);
 			}
 			vertices = v.ToArray();
 			normals = n.ToArray();
+			uv = u.ToArray();
 			triangles = t.ToArray();
+			tangents = new Vector4[0];
 		}
 	}
 

@@ -157,9 +157,9 @@ public class LevelTests : Play
 		ParticleSystem.EmissionModule emission = rain.AddComponent<ParticleSystem>().emission;
 		emission.rateOverTime = 120;
 		Engine.Frames(60);
-		Assert.InRange(crop[0].health, 0.9f, 1);
-		Assert.InRange(crop[1].health, 0.7f, 0.75f);
-		Assert.Equal(crop[1].colour.Evaluate(crop[1].health + 0.02f * 0.02f).g, crop[1].a[1].material.color.g, 4);
+		Assert.InRange(crop[0].health, 0.8f, 0.83f);
+		Assert.Equal(0.72f, crop[1].health, 4);
+		Assert.Equal(crop[1].colour.Evaluate(crop[1].health + 0.03f * 0.02f).g, crop[1].a[1].material.color.g, 4);
 
 		level.Tractor.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 40);
 		Engine.Frames(180);
@@ -193,7 +193,7 @@ public class LevelTests : Play
 	public void WindZonesFaceARandomYawAndGustForFourFrames()
 	{
 		Load("Level2");
-		MyWindZone wind = GameObject.Find("Wind0").GetComponent<MyWindZone>();
+		MyWindZone wind = GameObject.Find("Wind").GetComponent<MyWindZone>();
 		Engine.Frame();
 		Near(new Vector3(0, wind.transform.eulerAngles.y, 0), wind.transform.eulerAngles);
 		Near(wind.transform.forward, wind.direction);

@@ -59,7 +59,7 @@ public class ScriptTests : Play
 		Assert.Equal(0.04f, p.health);
 		Rain(new Vector3(0, 10, 0), 600);
 		Engine.Frames(30);
-		Assert.InRange(p.sensor.collisions, 1, 20);
+		Assert.Equal(1, p.sensor.collisions);
 		Assert.Equal(0.04f, p.health);
 	}
 
@@ -179,14 +179,22 @@ public class ScriptTests : Play
 		grumpy._ = toy;
 		grumpy.__ = new GameObject("Heading").transform;
 		grumpy.___ = 4;
-		grumpy.____ = 10;
+		grumpy.____ = 3;
 		Engine.Frame();
-		Near(new Vector3(10, 10, 10), grumpy.__.eulerAngles);
+		Near(new Vector3(3, 3, 3), grumpy.__.eulerAngles);
 		Assert.Equal(0, toy.MaximunVelocity.y);
 		Assert.Equal(4, toy.MaximunVelocity.magnitude, 4);
-		Engine.Frames(60 * 16);
+		// Step 50 comes at second 49; the next one a second, 60 frames, later.
+		Engine.Frames(60 * 49);
+		Vector3 heading = grumpy.__.eulerAngles;
+		Engine.Frames(59);
+		Assert.Equal(heading, grumpy.__.eulerAngles);
+		Engine.Frame();
+		Assert.NotEqual(heading, grumpy.__.eulerAngles);
+		// 59 steps, then the wind stops a second after the last.
+		Engine.Frames(60 * 9 - 1);
 		Assert.Equal(4, toy.MaximunVelocity.magnitude, 4);
-		Engine.Frames(70);
+		Engine.Frame();
 		Near(Vector3.zero, toy.MaximunVelocity);
 	}
 
@@ -304,6 +312,7 @@ public class ScriptTests : Play
 		Assert.Equal(6, mesh.vertexCount);
 		Near(new Vector3(-1, 19, 0), mesh.vertices[3]);
 		Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, mesh.triangles);
+		Assert.Equal(new Vector2(0, 1), mesh.uv[5]);
 		Near(new Vector3(5, 0, 0), root.transform.position);
 	}
 
@@ -331,14 +340,17 @@ public class ScriptTests : Play
 	}
 
 	[Fact]
-	public void FlyerMovesAlongItsFacing()
+	public void FlyerMovesAlongItsFacingAndStopsAtABox()
 	{
 		GameObject flyer = new GameObject("Flyer");
 		flyer.transform.eulerAngles = new Vector3(0, 90, 0);
 		flyer.AddComponent<FPSFlyerMouse>();
+		Box("Wall", new Vector3(3, 0, 0));
 		Engine.Hold(KeyCode.UpArrow);
 		Engine.Frames(6);
 		Near(new Vector3(0.6f, 0, 0), flyer.transform.position);
+		Engine.Frames(60);
+		Near(new Vector3(2, 0, 0), flyer.transform.position, 0.01f);
 	}
 
 	[Fact]
@@ -362,7 +374,8 @@ public class ScriptTests : Play
 		power.slider = gauge.AddComponent<Slider>();
 		power.slider.value = 1;
 		GameObject walker = Box("Walker", new Vector3(200, 0, 200));
-		walker.AddComponent<Rigidbody>().isKinematic = true;
+		Rigidbody body = walker.AddComponent<Rigidbody>();
+		body.isKinematic = true;
 		PlayerMainScript walk = walker.AddComponent<PlayerMainScript>();
 		walk.cam = new GameObject("Camera").transform;
 		walk.cam.eulerAngles = new Vector3(0, 90, 0);
@@ -374,6 +387,9 @@ public class ScriptTests : Play
 		Assert.Equal((397f, 0f), (walker.transform.position.x, walker.transform.position.z));
 		Assert.Equal(1, power.slider.value);
 		Box("Rock", walker.transform.position);
+		Engine.Frame();
+		Assert.Equal(1, power.slider.value);
+		body.isKinematic = body.useGravity = false;
 		Engine.Frame();
 		Assert.Equal(0.9f, power.slider.value, 5);
 	}
