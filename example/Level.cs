@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -43,6 +44,21 @@ public static class Level
 
 	static T Ui<T>(string name, Transform parent, bool active = true) where T : Component => Make(name, parent, active).AddComponent<T>();
 
+	// A button whose onClick makes these calls, as the scene wires it.
+	static GameObject Clicks(GameObject g, params UnityAction[] calls)
+	{
+		Button button = g.AddComponent<Button>();
+		foreach (UnityAction call in calls) button.onClick.AddListener(call);
+		return g;
+	}
+
+	static ChangeScene Loads(GameObject g, GameObject loading)
+	{
+		ChangeScene change = g.AddComponent<ChangeScene>();
+		change.LoadingUI = loading;
+		return change;
+	}
+
 	static GameObject Sound(string name, Transform parent)
 	{
 		GameObject g = Make(name, parent);
@@ -63,7 +79,8 @@ public static class Level
 		int index = SceneManager.GetActiveScene().buildIndex;
 		Box("Ground", null, new Vector3(200, -1, 200), new Vector3(400, 2, 400));
 
-		// The crop: rows of potatoes, each with a trigger for the harvest and a rain sensor above it.
+		// The crop: rows of potatoes, each with a trigger for the harvest, and its rain sensor above it in
+		// the row beside it (not under it, so the harvest leaves the sensor on).
 		Transform potatoes = Make("Potatoes").transform;
 		Transform firstRow = null;
 		Gradient crop = Blend(new Color(0.4f, 0.3f, 0.1f), new Color(0.2f, 0.8f, 0.2f));
@@ -76,7 +93,7 @@ public static class Level
 				GameObject potato = Box("Potato", tree, new Vector3(170 + 20 * row, 0.5f, 160 + 15 * i), new Vector3(4, 1, 4), true);
 				GameObject leaves = Make("Leaves", potato.transform);
 				leaves.AddComponent<MeshRenderer>().sharedMaterial = new Material();
-				GameObject sensor = Box("Sensor", potato.transform, potato.transform.position + new Vector3(0, 5, 0), new Vector3(20, 1, 15), true);
+				GameObject sensor = Box("Sensor", tree, potato.transform.position + new Vector3(0, 5, 0), new Vector3(20, 1, 15), true);
 				Potatos p = potato.AddComponent<Potatos>();
 				p.colour = crop;
 				p.a = new Renderer[] { potato.GetComponent<Renderer>(), leaves.GetComponent<Renderer>() };
@@ -208,7 +225,7 @@ public static class Level
 		level.Instructions = "Keep the rain on the crop.";
 		level.TypeSound = Sound("TypeSound", sounds);
 		level.typeSpeed = 0.05f;
-		level.StartButton = Make("StartButton", playUi.transform, false);
+		level.StartButton = Clicks(Make("StartButton", playUi.transform, false), level.StartGame);
 		level.IntroBackground = intro;
 		level.RainSounds = rainSounds;
 		level.Counter = counter;
@@ -217,7 +234,7 @@ public static class Level
 		level.Win = new Sprite { name = "Win" };
 		level.Lose = new Sprite { name = "Lose" };
 		level.Kg = Ui<TextMeshProUGUI>("Kg", counter.transform);
-		level.SkipButton = Make("SkipButton", intro.transform);
+		level.SkipButton = Clicks(Make("SkipButton", intro.transform), level.SkipIntro);
 		level.CameraOrientation = look;
 		level.creakyGate = Sound("CreakyGate", sounds);
 		level.UpSound = Sound("UpSound", sounds);
@@ -229,10 +246,10 @@ public static class Level
 		level.OutOfPowerUI = gauge.RunOutOfPowerUI;
 		level.LetterParent = letters;
 		level.powerScript = gauge;
-		level.RestartButton = Make("RestartButton", letters.transform, false);
-		level.RestartButton.AddComponent<ChangeScene>().LoadingUI = loading;
-		level.NextLevelButton = Make("NextLevelButton", letters.transform, false);
-		level.NextLevelButton.AddComponent<ChangeScene>().LoadingUI = loading;
+		ChangeScene restart = Loads(Make("RestartButton", letters.transform, false), loading);
+		level.RestartButton = Clicks(restart.gameObject, () => restart.ChangeSceneFunction("current"));
+		ChangeScene next = Loads(Make("NextLevelButton", letters.transform, false), loading);
+		level.NextLevelButton = Clicks(next.gameObject, () => next.ChangeSceneFunction("next"));
 		level.starting = index == 0;
 		level.TotalCounter = totalCounter;
 		level.TotalKg = Ui<TextMeshProUGUI>("TotalKg", totalCounter.transform);
@@ -242,12 +259,17 @@ public static class Level
 		pause.PauseUI = Make("PauseUI", canvas, false);
 		pause.bye = Make("Bye", canvas, false);
 		pause.RainSound = rainSounds;
+		Clicks(Make("Resume", pause.PauseUI.transform), pause.UnPause);
+		Clicks(Make("Quit", pause.PauseUI.transform), pause.Quit);
+		ChangeScene again = Loads(Make("Restart", pause.PauseUI.transform), loading);
+		Clicks(again.gameObject, level.Retry, () => again.ChangeSceneFunction("current"));
 
 		Mute mute = Ui<Mute>("MuteButton", canvas);
 		mute.theAudio = sounds.gameObject;
 		mute.mute = new Sprite { name = "Mute" };
 		mute.unmute = blank;
 		mute.button = mute.gameObject.AddComponent<Image>();
+		Clicks(mute.gameObject, mute.Toggles);
 
 		TopDown topDown = Make("TopDown").AddComponent<TopDown>();
 		topDown.cam = Make("TopDown Camera").AddComponent<Camera>();

@@ -7,7 +7,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Plays the levels as the player would: reads lines of "&lt;frames&gt; [KeyCode …]" from standard
-/// input, runs that many frames holding those keys, and prints a status line after each.
+/// input, runs that many frames holding those keys, or "click &lt;object name&gt;", clicks that
+/// button and runs one frame, and prints a status line after each.
 /// </summary>
 public static class Program
 {
@@ -21,6 +22,17 @@ public static class Program
 		{
 			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) continue;
+			if (words[0] == "click")
+			{
+				if (!Click(string.Join(" ", words, 1, words.Length - 1)))
+				{
+					Console.WriteLine("cannot use \"" + line + "\": not a shown, interactable button");
+					continue;
+				}
+				Engine.Frame();
+				Console.WriteLine(Status());
+				continue;
+			}
 			List<KeyCode> keys = new List<KeyCode>();
 			bool readable = int.TryParse(words[0], out int frames) && frames >= 0;
 			for (int i = 1; i < words.Length && readable; i++)
@@ -30,7 +42,7 @@ public static class Program
 			}
 			if (!readable)
 			{
-				Console.WriteLine("cannot read \"" + line + "\": expected <frames> [KeyCode ...]");
+				Console.WriteLine("cannot read \"" + line + "\": expected <frames> [KeyCode ...] or click <object name>");
 				continue;
 			}
 			Engine.Hold(keys.ToArray());
@@ -38,9 +50,20 @@ public static class Program
 			Engine.Hold();
 			Console.WriteLine(Status());
 		}
-		Application.Quit();
+		// A quit already under way (the bye screen shows) is let run out.
+		if (GameObject.Find("Bye") == null) Application.Quit();
 		while (!Engine.HasQuit) Engine.Frame();
 		Console.WriteLine(Status());
+	}
+
+	/// <summary>Clicks the named object's button, as the player's pointer would, if it is shown and interactable.</summary>
+	public static bool Click(string name)
+	{
+		GameObject shown = GameObject.Find(name);
+		Button button = shown == null ? null : shown.GetComponent<Button>();
+		if (button == null || !button.interactable) return false;
+		button.onClick.Invoke();
+		return true;
 	}
 
 	/// <summary>Scene, time, timer text, power, kg text, letter shown, PlayerPrefs "Total", paused.</summary>

@@ -1,7 +1,27 @@
-// Stand-in for Unity's UI package (UnityEngine.UI) and TextMesh Pro (TMPro): plain components that
-// hold what the scripts set, with no drawing behind them.
+// Stand-in for Unity's UI package (UnityEngine.UI), its events (UnityEngine.Events) and TextMesh Pro
+// (TMPro): plain components that hold what the scripts set, with no drawing behind them.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+
+	/// <summary>The calls a scene hands a button; Invoke makes them in the order they were added.</summary>
+	public class UnityEvent
+	{
+		readonly List<UnityAction> calls = new List<UnityAction>();
+		public void AddListener(UnityAction call) => calls.Add(call);
+		public void Invoke()
+		{
+			foreach (UnityAction call in calls.ToArray()) call();
+		}
+	}
+}
+
 namespace UnityEngine.UI
 {
+	using UnityEngine.Events;
+
 	public class Text : MonoBehaviour
 	{
 		public string text;
@@ -21,6 +41,7 @@ namespace UnityEngine.UI
 	public class Button : MonoBehaviour
 	{
 		public bool interactable = true;
+		public UnityEvent onClick = new UnityEvent();
 	}
 
 	/// <summary>A slider whose value stays within minValue and maxValue.</summary>

@@ -47,7 +47,7 @@ public class LevelTests : Play
 		level.HealthToWin = 0;
 		Until(() => level.LetterEnding.activeSelf);
 		Assert.True(level.powerScript == null);
-		Assert.All(level.Potatoes.GetComponentsInChildren<Potatos>(), p => Assert.False(p.sensor.gameObject.activeSelf));
+		Assert.All(level.Potatoes.GetComponentsInChildren<Potatos>(), p => Assert.False(p.a[1].gameObject.activeSelf));
 		int kg = Harvest(level);
 		Assert.Equal(kg + " kg", level.Kg.text);
 		Assert.Same(level.Win, level.LetterEnding.GetComponent<Image>().sprite);
@@ -57,7 +57,7 @@ public class LevelTests : Play
 	}
 
 	[Fact]
-	public void AHarvestOnlyEqualToHealthToWinLosesRetryKeepsTheTotalAndEnterRestarts()
+	public void AHarvestOnlyEqualToHealthToWinLosesKeepsTheTotalAndEnterRestarts()
 	{
 		PlayerPrefs.SetInt("Total", 500);
 		LevelControler level = FixedHarvest("Level2", 1800);
@@ -65,7 +65,6 @@ public class LevelTests : Play
 		Assert.Equal("1800 kg", level.Kg.text);
 		Assert.Same(level.Lose, level.LetterEnding.GetComponent<Image>().sprite);
 		Assert.False(level.NextLevelButton.activeSelf);
-		level.Retry();
 		Assert.Equal(500, PlayerPrefs.GetInt("Total"));
 		Press(KeyCode.Return);
 		Assert.Equal("Level2", SceneManager.GetActiveScene().name);
@@ -73,15 +72,19 @@ public class LevelTests : Play
 	}
 
 	[Fact]
-	public void Level5AddsToTheTotalCountsItUpAndRetryTakesTheWinBack()
+	public void Level5AddsToTheTotalCountsItUpAndThePauseRestartTakesTheWinBack()
 	{
 		PlayerPrefs.SetInt("Total", 500);
 		LevelControler level = FixedHarvest("Level5", 1799);
 		Until(() => level.TotalKg.text != null && !level.TotalCounter.activeSelf && level.LetterParent.activeSelf);
 		Assert.Equal(2300, PlayerPrefs.GetInt("Total"));
 		Assert.Equal("2300 kg", level.TotalKg.text);
-		level.Retry();
+		Press(KeyCode.Escape);
+		Assert.True(Program.Click("Restart"));
 		Assert.Equal(500, PlayerPrefs.GetInt("Total"));
+		Engine.Frame();
+		Assert.Equal("Level5", SceneManager.GetActiveScene().name);
+		Assert.NotSame(level, Level.Controler);
 	}
 
 	[Fact]
@@ -163,7 +166,14 @@ public class LevelTests : Play
 
 		level.Tractor.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 40);
 		Engine.Frames(180);
-		Assert.All(crop, p => Assert.False(p.sensor.gameObject.activeSelf));
+		Assert.All(crop, p => Assert.False(p.a[1].gameObject.activeSelf));
+		Assert.All(crop, p => Assert.True(p.sensor.gameObject.activeInHierarchy));
+		// With the rain gone, a harvested potato only decays.
+		Object.DestroyImmediate(rain);
+		Engine.Frames(6);
+		float health = crop[0].health;
+		Engine.Frames(6);
+		Assert.InRange(crop[0].health, health - 0.004f, health - 0.002f);
 	}
 
 	[Fact]
@@ -222,11 +232,14 @@ public class LevelTests : Play
 		Assert.True(pause.RainSound.activeSelf);
 		Engine.Focus(false);
 		Assert.True(pause.PauseUI.activeSelf);
-		pause.UnPause();
+		Assert.True(Program.Click("Resume"));
 		Assert.False(pause.PauseUI.activeSelf);
 		Assert.Equal(0.5f, Time.timeScale);
+		Assert.False(Program.Click("Resume"));
+		Assert.False(Program.Click("Nothing"));
 
-		pause.Quit();
+		Press(KeyCode.Escape);
+		Assert.True(Program.Click("Quit"));
 		Assert.False(Engine.HasQuit);
 		Assert.True(pause.bye.activeSelf);
 		Until(() => Engine.HasQuit, 100);
@@ -248,8 +261,8 @@ public class LevelTests : Play
 	public void MuteSwitchesTheSoundsAndTheNextSceneRestoresIt()
 	{
 		Load("Level2");
+		Assert.True(Program.Click("MuteButton"));
 		Mute mute = GameObject.Find("MuteButton").GetComponent<Mute>();
-		mute.Toggles();
 		Assert.False(mute.theAudio.activeSelf);
 		Assert.Same(mute.mute, mute.button.sprite);
 		SceneManager.LoadScene("Level3");
