@@ -213,7 +213,7 @@ public static class Level
 		level.Timer = Ui<TextMeshProUGUI>("Timer", canvas);
 		level.lengthOfPlay = 20;
 		level.PlayUI = playUi;
-		level.HealthToWin = 300 + 25 * index;
+		level.HealthToWin = 150 + 10 * index;
 		level.Potatoes = potatoes;
 		level.Gate = gate;
 		level.Gate2 = gate2;
