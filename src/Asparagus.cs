@@ -45,7 +45,7 @@ public class Asparagus : MonoBehaviour
 				mat.color = (wheatcolor);
 			}
 		}
-		catch(MissingComponentException missing)
+		catch(System.Exception missing) when (missing is MissingComponentException || missing is System.NullReferenceException)
 		{
 			Renderer[] children = gameObject.GetComponentsInChildren<Renderer>();
 			foreach(Renderer childRenderer in children) {

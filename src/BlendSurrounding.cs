@@ -61,7 +61,7 @@ public class BlendSurrounding : MonoBehaviour
 			{
 				rend.material.color = hitColliders[0].GetComponent<Renderer>().material.color;
 			}
-			catch(MissingComponentException missing)
+			catch(Exception missing) when (missing is MissingComponentException || missing is NullReferenceException)
 			{
 				rend.material.color = hitColliders[0].GetComponentInChildren<Renderer>().material.color;
 			}

@@ -259,6 +259,17 @@ public class ScriptTests : Play
 		Engine.Frame();
 		Assert.False(animation.isPlaying);
 		Assert.True(asparagus == null);
+
+		// With no Renderer of its own, its children take the colour.
+		Asparagus bare = new GameObject("Bare").AddComponent<Asparagus>();
+		bare.WheatGratient = BlackToWhite();
+		bare.theAnimator = new AnimationClip();
+		bare.healthDecreasePerFrame = 0;
+		GameObject leaf = new GameObject("Leaf");
+		leaf.transform.parent = bare.transform;
+		leaf.AddComponent<MeshRenderer>();
+		Engine.Frame();
+		Assert.Equal(bare.WheatGratient.Evaluate(0.75f), leaf.GetComponent<Renderer>().material.color);
 	}
 
 	[Fact]
@@ -276,6 +287,15 @@ public class ScriptTests : Play
 		Engine.Frame();
 		Assert.InRange(surrounding.rad, 2.5f, 3);
 		Assert.Equal(Color.red, blend.GetComponent<Renderer>().material.color);
+
+		// A collider whose Renderer is on a child gives that child's colour.
+		GameObject hedge = Box("Hedge", new Vector3(0, 0, 3), 9);
+		GameObject leaves = new GameObject("Leaves");
+		leaves.transform.parent = hedge.transform;
+		leaves.AddComponent<MeshRenderer>().material.color = Color.green;
+		surrounding.colourLayers = 1 << 9;
+		Engine.Frame();
+		Assert.Equal(Color.green, blend.GetComponent<Renderer>().material.color);
 	}
 
 	[Fact]
