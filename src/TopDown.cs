@@ -21,6 +21,7 @@ public class TopDown : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        Destroy(rt);
         rt = new RenderTexture(Screen.width, height, 0);
         rt.Create();
         cam.targetTexture = rt;

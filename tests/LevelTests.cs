@@ -316,5 +316,8 @@ public class LevelTests : Play
 		RenderTexture texture = (RenderTexture)topDown.display.texture;
 		Assert.Same(texture, topDown.cam.targetTexture);
 		Assert.Equal((Screen.width, 256), (texture.width, texture.height));
+		Engine.Frame();
+		Assert.True(texture == null);
+		Assert.True(topDown.cam.targetTexture != null);
 	}
 }
