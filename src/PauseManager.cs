@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Pause, focus loss and the pause button all toggle the same UI and timeScale pair.
+/// Pause and the pause button toggle the same UI and timeScale pair; focus loss only pauses.
 /// </summary>
 public class PauseManager : MonoBehaviour
 {
@@ -49,10 +49,9 @@ public class PauseManager : MonoBehaviour
 
     private void OnApplicationFocus(bool hasFocus)
     {
-        if (hasFocus == false)
+        if (hasFocus == false && !PauseUI.activeInHierarchy)
         {
-            // This toggles rather than forcing a pause, so losing focus while paused unpauses the
-            // game.
+            // Losing focus pauses the game; a game that is already paused stays paused.
             PauseUI.SetActive(!PauseUI.activeInHierarchy);
             if (PauseUI.activeInHierarchy)
             {

@@ -232,6 +232,9 @@ public class LevelTests : Play
 		Assert.True(pause.RainSound.activeSelf);
 		Engine.Focus(false);
 		Assert.True(pause.PauseUI.activeSelf);
+		Engine.Focus(false);
+		Assert.True(pause.PauseUI.activeSelf);
+		Assert.Equal(0, Time.timeScale);
 		Assert.True(Program.Click("Resume"));
 		Assert.False(pause.PauseUI.activeSelf);
 		Assert.Equal(0.5f, Time.timeScale);
