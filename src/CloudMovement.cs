@@ -31,6 +31,8 @@ public class CloudMovement : MonoBehaviour
 
 	void OnDrawGizmosSelected ()
 	{
+		// Gizmos also draw in the editor before Start has run.
+		rend = GetComponent<Renderer>();
 		Vector3 central = rend.bounds.center;
 		float radius = rend.bounds.extents.magnitude;
 		

@@ -304,7 +304,7 @@ public class LevelControler : MonoBehaviour
             if (SceneManager.GetActiveScene().name == "Level5")
             {
                 TotalCounter.SetActive(true);
-                Kg.text = 0 + " kg";
+                TotalKg.text = 0 + " kg";
                 LetterParent.SetActive(false);
                 yield return new WaitForSecondsRealtime(1);
                 AllHealth = PlayerPrefs.GetInt("Total");

@@ -15,10 +15,10 @@ public class MeshCombine : MonoBehaviour
         transform.position = Vector3.zero;
 
         print(name + " is combining meshes");
-        // Cleared before the search, but this object's own MeshFilter is still included among the
-        // children.
+        // Cleared before the search, so this object's own MeshFilter is left out with any other
+        // filter that has no mesh.
         GetComponent<MeshFilter>().sharedMesh = null;
-        MeshFilter[] meshFilters = GetComponentsInChildren<MeshFilter>();
+        MeshFilter[] meshFilters = System.Array.FindAll(GetComponentsInChildren<MeshFilter>(), filter => filter.sharedMesh != null);
         // If mAsset is assigned, that asset is overwritten; otherwise a new mesh is made.
         Mesh mesh = mAsset ?? new Mesh();
 
