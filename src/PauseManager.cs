@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Pause and the pause button toggle the same UI and timeScale pair; focus loss only pauses.
+/// The pause key and the pause button toggle the same UI and timeScale pair; focus loss only pauses.
 /// </summary>
 public class PauseManager : MonoBehaviour
 {
