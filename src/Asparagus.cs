@@ -42,14 +42,14 @@ public class Asparagus : MonoBehaviour
 		{
 			foreach (Material mat in GetComponent<Renderer>().materials)
 			{
-				mat.color = (wheatcolor);
+				mat.color = wheatcolor;
 			}
 		}
 		catch(System.Exception missing) when (missing is MissingComponentException || missing is System.NullReferenceException)
 		{
 			Renderer[] children = gameObject.GetComponentsInChildren<Renderer>();
 			foreach(Renderer childRenderer in children) {
-				childRenderer.material.color = (wheatcolor);
+				childRenderer.material.color = wheatcolor;
 			}
 		}
 		if (health <= 0)

@@ -66,7 +66,7 @@ public class BlendSurrounding : MonoBehaviour
 				rend.material.color = hitColliders[0].GetComponentInChildren<Renderer>().material.color;
 			}
 		}
-		catch(IndexOutOfRangeException index)
+		catch(IndexOutOfRangeException)
 		{
 			rend = GetComponent<Renderer>();
 			while (Physics.OverlapSphere(transform.position, rad, colourLayers).Length == 0) {

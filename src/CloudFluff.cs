@@ -33,7 +33,7 @@ public class CloudFluff : MonoBehaviour
 	        Vector3[] tan2 = new Vector3[vertexCount];
 
 	        int tri = 0;
-	        for (int i = 0; i < (triangleCount); i++)
+	        for (int i = 0; i < triangleCount; i++)
 	        {
 	            int i1 = triangles[tri];
 	            int i2 = triangles[tri + 1];
@@ -79,7 +79,7 @@ public class CloudFluff : MonoBehaviour
 	            tri += 3;
 	        }
 
-	        for (int i = 0; i < (vertexCount); ++i)
+	        for (int i = 0; i < vertexCount; ++i)
 	        {
 	            Vector3 n = normals[i];
 	            Vector3 t = tan1[i];

@@ -70,26 +70,25 @@ public class CloudManager : MonoBehaviour
 			// Int ranges exclude the upper bound, so positions are whole numbers from Small to Big
 			// - 1.
 			Vector3 pos = new Vector3(Random.Range(spawnXSmall,spawnXBig),Random.Range(spawnYSmall,spawnYBig),Random.Range(spawnZSmall,spawnZBig));
-			GameObject spawnObject = Instantiate(CloudPrefabs[whichCloud], pos, Quaternion.identity);
-			GameObject thing = spawnObject.gameObject;
+			GameObject cloud = Instantiate(CloudPrefabs[whichCloud], pos, Quaternion.identity);
 			
 			float scale = Random.Range(minScale,maxScale);
-			thing.transform.localScale = new Vector3(scale,scale,scale);		
+			cloud.transform.localScale = new Vector3(scale,scale,scale);		
 			
 			// The cloud's Update reads windZones and the gradient through this link, so it must be
 			// set before that runs.
-			thing.AddComponent<CloudMovementest>();
-			thing.GetComponent<CloudMovementest>().myCloudManager = this;
-			thing.layer = 11;
-			thing.transform.parent = cloudParent;
+			cloud.AddComponent<CloudMovementest>();
+			cloud.GetComponent<CloudMovementest>().myCloudManager = this;
+			cloud.layer = 11;
+			cloud.transform.parent = cloudParent;
 			
 			// The rain becomes a child so it moves with the cloud and is found by
 			// GetComponentInChildren.
-			GameObject newRain = Instantiate(Rain,thing.transform) as GameObject;
+			GameObject newRain = Instantiate(Rain,cloud.transform);
 			newRain.transform.localPosition = Vector3.zero;
 
 			// Each cloud removes itself from this list when destroyed.
-			CloudSpawn.Add(thing);
+			CloudSpawn.Add(cloud);
 		}
 	}
 

@@ -32,7 +32,7 @@ public class CloudToyAssistant : MonoBehaviour
 				clouds.gameObject.AddComponent<BoxCollider>();
 				clouds.GetComponent<BoxCollider>().size = new Vector3(2,2,2);
 			
-				GameObject theRain = Instantiate(Rain,clouds) as GameObject;
+				GameObject theRain = Instantiate(Rain,clouds);
 				theRain.transform.localPosition = Vector3.zero;
 				// Each rain system uses rainEnd as its first trigger collider.
 				theRain.GetComponent<ParticleSystem>().trigger.SetCollider(0,rainEnd);

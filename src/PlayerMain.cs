@@ -112,7 +112,7 @@ public class PlayerMain : MonoBehaviour
             print(col.gameObject.name);
             playerBody.velocity = Vector3.zero;
             GameObject.Find("Power").GetComponent<Power>().Hit();
-            velocity = -Vector3.zero;
+            velocity = Vector3.zero;
             angularVelocity = 0;
             hiting = true;
         }

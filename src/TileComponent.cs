@@ -47,7 +47,7 @@ public class TileComponent : MonoBehaviour
         // Moves itself before copying so the copy keeps the offset world position, then moves
         // back.
         transform.position += axis * (dist * num);
-        GameObject copy = Instantiate(gameObject, parent, true);
+        Instantiate(gameObject, parent, true);
         transform.position = originalPosition;
     }
     public void ResetNum()
