@@ -95,7 +95,7 @@ public class CloudMovement : MonoBehaviour
 			Destroy(this);
 		}
 
-		Ray checkRay = new Ray(transform.position, new Vector3(0f,-1,0f));
+		Ray checkRay = new Ray(transform.position, Vector3.down);
 		RaycastHit hit;
 		// Here 11 is passed as a layer mask value. The ray length is the current height.
 		if (Physics.Raycast(checkRay,out hit,transform.position.y, 11))
@@ -103,7 +103,7 @@ public class CloudMovement : MonoBehaviour
 			// The cloud stays at its start height above whatever the ray hit, or at that height
 			// when nothing was hit.
 			transform.position = new Vector3(transform.position.x, hit.point.y + height,transform.position.z);
-			Debug.DrawRay (transform.position,new Vector3(0,-1,0),Color.green,transform.position.y-hit.point.y);
+			Debug.DrawRay (transform.position,Vector3.down,Color.green,transform.position.y-hit.point.y);
 		}
 		else
 		{

@@ -37,7 +37,7 @@ public class IDoThisWhenDaddyGetsGrumpy : MonoBehaviour
         // With ____ = 10, this runs (180 - 10) / 10 = 17 steps, one per second.
         for (int i = 0; i < (180f - ____) / ____; i++)
         {
-            __.eulerAngles += new Vector3(1f, 1f, 1f) * ____;
+            __.eulerAngles += Vector3.one * ____;
             _.MaximunVelocity = __.forward.normalized * ___;
             // The velocity direction is flattened to the horizontal plane and keeps length ___.
             _.MaximunVelocity = new Vector3(_.MaximunVelocity.x, 0, _.MaximunVelocity.z).normalized * ___;

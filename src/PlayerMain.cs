@@ -16,7 +16,7 @@ public class PlayerMain : MonoBehaviour
     public float extraSlowTurn = 0.5f;
     public float maxTurn = 20.0f;
     public Follow umbrellas;
-    public Vector3 velocity = new Vector3(0, 0, 0);
+    public Vector3 velocity = Vector3.zero;
     public float angularVelocity = 0;
     public Transform MainCamera;
     public Rigidbody playerBody;
