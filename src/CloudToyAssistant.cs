@@ -27,12 +27,12 @@ public class CloudToyAssistant : MonoBehaviour
 		// collider or rain.
 		if (!hasAdded && transform.childCount > 20)
 		{
-			foreach (Transform clouds in transform)
+			foreach (Transform cloud in transform)
 			{
-				clouds.gameObject.AddComponent<BoxCollider>();
-				clouds.GetComponent<BoxCollider>().size = new Vector3(2,2,2);
+				cloud.gameObject.AddComponent<BoxCollider>();
+				cloud.GetComponent<BoxCollider>().size = new Vector3(2,2,2);
 			
-				GameObject theRain = Instantiate(Rain,clouds);
+				GameObject theRain = Instantiate(Rain,cloud);
 				theRain.transform.localPosition = Vector3.zero;
 				// Each rain system uses rainEnd as its first trigger collider.
 				theRain.GetComponent<ParticleSystem>().trigger.SetCollider(0,rainEnd);

@@ -39,15 +39,15 @@ public class CloudToyCloudScript : MonoBehaviour
 
         // cycle runs from 0 to 7, so the gradient is sampled across its full 0 to 1 range once per
         // cycle.
-        float Lerper = Mathf.Lerp(0, 1, cycle / 7f);
-        Color cloudColour = cloudColourGrandant.Evaluate(Lerper);
+        float time = Mathf.Lerp(0, 1, cycle / 7f);
+        Color cloudColour = cloudColourGrandant.Evaluate(time);
         gameObject.GetComponent<Renderer>().material.SetColor("_TintColor", cloudColour);
 
         //Adjust particles
         ParticleSystem particle = GetComponentInChildren<ParticleSystem>();
-        ParticleSystem.EmissionModule emissionMethod = particle.emission;
+        ParticleSystem.EmissionModule emission = particle.emission;
         // Peaks at cycle 3.75, where the rate is 375 - 300 = 75; it is zero at cycles 0.75 and
         // 6.75 and negative towards either end of the cycle.
-        emissionMethod.rateOverTime = Mathf.Round(100f * (3.75f - System.Math.Abs(3.75f - cycle)) - (4 * 75));
+        emission.rateOverTime = Mathf.Round(100f * (3.75f - System.Math.Abs(3.75f - cycle)) - (4 * 75));
     }
 }

@@ -240,15 +240,15 @@ public class LevelControler : MonoBehaviour
         Time.timeScale = 0;
         float AllHealth = 0;
         print("ggg");
-        foreach (Transform Tree in Potatoes)
+        foreach (Transform tree in Potatoes)
         {
-            foreach (Transform Potatos in Tree)
+            foreach (Transform potato in tree)
             {
                 print("fff");
                 // Children that have no Potatos component are skipped.
                 try
                 {
-                    AllHealth += Potatos.GetComponent<Potatos>().health;
+                    AllHealth += potato.GetComponent<Potatos>().health;
                 }
                 catch (System.NullReferenceException) { }
             }
